@@ -1,0 +1,16 @@
+using System.Collections;
+
+namespace WTS
+{
+    internal class CLinksRegExpsComparer : IComparer
+    {
+        public CLinksRegExpsComparer() { }
+
+        public int Compare(object pObject1, object pObject2)
+        {
+            if (pObject1 is CLinkRegExp && pObject2 is CLinkRegExp)
+                return ((CLinkRegExp)pObject1).m_nType - ((CLinkRegExp)pObject2).m_nType;
+            return 0;
+        }
+    }
+}
