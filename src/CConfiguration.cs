@@ -558,6 +558,7 @@ namespace WTS
                 return;
             }
             pSearchExcept.m_sRegExp = sRegExp;
+            pSearchExcept.m_bExcept = bExcept;
             pSearchExcept.m_bCaseSensitive = bCaseSensitive;
         }
 

@@ -60,26 +60,16 @@ namespace WTS
         }
 	}
 
-	public class CLinksExcept
+	public class CLinksExcept : CSearchExcept
 	{
-        private Guid m_nId;
-        public string m_sRegExp;
-        public bool m_bCaseSensitive;
-        /// <summary>
-        /// Whether a link matching this pattern is excluded.
-        /// </summary>
-        public bool m_bExcept;
         /// <summary>
         /// The page whose links the rule applies to.
         /// </summary>
         public string m_sSourceURL;
 
         public CLinksExcept(string sId, string sRegExp, bool bExcept, bool bCaseSensitive)
+            : base(sId, sRegExp, bExcept, bCaseSensitive)
         {
-            m_nId = new Guid(sId);
-            m_sRegExp = sRegExp;
-            m_bExcept = bExcept;
-            m_bCaseSensitive = bCaseSensitive;
         }
 	}
 
