@@ -170,7 +170,7 @@ namespace WTS
 
         public bool Delete()
         {
-            return Delete(this);
+            return Delete(m_p);
         }
         public int GetNumberOf()
         {

@@ -41,10 +41,8 @@ namespace WTS
         }
         public static string GetUnafeString(string s)
         {
-            return s.Replace("\\r", "\r").
-                    Replace("\\n", "\n").                    
-                    Replace("\\t", "\t").
-                    Replace("\\", "\\\\");
+            return System.Text.RegularExpressions.Regex.Replace(s, "\\\\([\\\\rnt])", m =>
+                    m.Groups[1].Value == "r" ? "\r" : m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "t" ? "\t" : "\\");
         }
 
         public static string GetOption(string sName)

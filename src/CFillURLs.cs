@@ -44,11 +44,11 @@ namespace WTS
 					{
 						CSource source = (CSource)CConfiguration.m_arSources.FindByValue((string)arSrc[i]).m_d[0];
 						
-						// m_bParsed is set only after every pattern has run, so a source that
-						// throws midway is rescanned on the next pass.
+						// m_bParsed is set before the patterns run, so a source that throws
+						// midway is not rescanned and the next pass goes on to the sources after it.
 						if((source.m_nDownloaded == 0xFF) && (!source.m_bParsed))
 						{
-						
+							source.m_bParsed = true;
 							for(int k=0; k<arRegExp.Count; k++)
 							{
 								object[] refRegExp = (object[])arRegExp[k];
@@ -84,7 +84,7 @@ namespace WTS
 												sSite = uri.Host;
 												sHref = uri.AbsolutePath;
 												nPort = uri.Port;
-												sURL = sURL.Substring(0, sURL.IndexOf(sSite)+sSite.Length) + ":" + nPort + sWeb;
+												sURL = sURL.Substring(0, sURL.IndexOf(sSite, StringComparison.OrdinalIgnoreCase)+sSite.Length) + ":" + nPort + sWeb;
 										}
 												break;
 										case 2:
@@ -118,7 +118,7 @@ namespace WTS
 												{
 													sHref = sHref + '/';
 												}
-												sURL = sURL.Substring(0, sURL.IndexOf(sSite)+sSite.Length) + ":" + nPort + sHref + sWeb;
+												sURL = sURL.Substring(0, sURL.IndexOf(sSite, StringComparison.OrdinalIgnoreCase)+sSite.Length) + ":" + nPort + sHref + sWeb;
 										}
 												break;
 											// Any other type uses the captured text as the full
@@ -159,7 +159,6 @@ namespace WTS
 								}
 							}
 					
-							source.m_bParsed = true;
 							source.CheckAndClear();
 						}
 					}

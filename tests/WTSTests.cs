@@ -221,6 +221,8 @@ namespace WTS.Tests
 		[Fact]
 		public void CrawlShowsEachPageUnderWhereItWasFoundAndListsWhatTheSearchFinds()
 		{
+			// A page whose address is not absolute throws in the link patterns; the pages after it are still parsed.
+			CConfiguration.AddSource("page.html", "<a href=\"/a.html\">A</a>");
 			using(CFormMain form = Crawl(null, false, null))
 			{
 				Assert.Equal("index.html(a.html(sub/d.html(sub/e.html)),b.html,c.html)", Tree(((TreeView)form.Controls["treeView"]).Nodes));
@@ -269,7 +271,10 @@ namespace WTS.Tests
 		public void SearchExceptionFalseKeepsOnlyMatchingTextAndTheTextIsCleared()
 		{
 			CConfiguration.AddSearch("{" + Guid.NewGuid() + "}", "([\\w.]+@[\\w.]+)", 1, false);
-			CConfiguration.AddSearchExcept("{" + Guid.NewGuid() + "}", "\\.test$", false, false);
+			string sId = "{" + Guid.NewGuid() + "}";
+			CConfiguration.AddSearchExcept(sId, "\\.test$", true, false);
+			// The same Id again, as when the settings are read again, takes the new Except.
+			CConfiguration.AddSearchExcept(sId, "\\.test$", false, false);
 			CSource source = new CSource("http://127.0.0.1/");
 			source.m_sText = "info@site.test nobody@example.com";
 
@@ -277,6 +282,23 @@ namespace WTS.Tests
 
 			Assert.Equal(new object[] { "info@site.test" }, CConfiguration.m_arResults.ToArray());
 			Assert.Null(source.m_sText);
+		}
+
+		[Fact]
+		public void ANodeDeletesItsOwnKeyFromTheList()
+		{
+			CChaosEnumerator pList = new CChaosEnumerator();
+			pList.Add("a");
+			pList.Add("b");
+			Assert.True(pList.Find("b").Delete());
+			Assert.Equal(new object[] { "a" }, pList.GetArray().ToArray());
+		}
+
+		[Fact]
+		public void AStoredValueReadsBackAsItWasWritten()
+		{
+			string s = "C:\\new\\table\\\r\n\t";
+			Assert.Equal(s, CConfiguration.GetUnafeString(CConfiguration.GetSafeString(s)));
 		}
 	}
 }
