@@ -39,7 +39,7 @@ namespace WTS
                     Replace("\n", "\\n").                    
                     Replace("\t", "\\t");
         }
-        public static string GetUnafeString(string s)
+        public static string GetUnsafeString(string s)
         {
             return System.Text.RegularExpressions.Regex.Replace(s, "\\\\([\\\\rnt])", m =>
                     m.Groups[1].Value == "r" ? "\r" : m.Groups[1].Value == "n" ? "\n" : m.Groups[1].Value == "t" ? "\t" : "\\");

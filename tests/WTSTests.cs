@@ -298,7 +298,7 @@ namespace WTS.Tests
 		public void AStoredValueReadsBackAsItWasWritten()
 		{
 			string s = "C:\\new\\table\\\r\n\t";
-			Assert.Equal(s, CConfiguration.GetUnafeString(CConfiguration.GetSafeString(s)));
+			Assert.Equal(s, CConfiguration.GetUnsafeString(CConfiguration.GetSafeString(s)));
 		}
 	}
 }
