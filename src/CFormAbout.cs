@@ -5,7 +5,7 @@ namespace WTS
 	using System.Windows.Forms;
 
 	/// <summary>
-	/// Summary description for Form1.
+	/// Summary description for CFormAbout.
 	/// </summary>
 	public partial class CFormAbout : System.Windows.Forms.Form
 	{
