@@ -51,16 +51,13 @@ namespace WTS
 							source.m_bParsed = true;
 							for(int k=0; k<arRegExp.Count; k++)
 							{
-								object[] refRegExp = (object[])arRegExp[k];
-						
-								CLinkRegExp tmpRegExp = (CLinkRegExp)refRegExp[0];
+								CLinkRegExp tmpRegExp = (CLinkRegExp)((object[])arRegExp[k])[0];
 
 								Regex r = new Regex(tmpRegExp.m_sRegExp, ((tmpRegExp.m_bCaseSensitive?RegexOptions.None:RegexOptions.IgnoreCase) | RegexOptions.Multiline));
 								int nLinkType = tmpRegExp.m_nType;
 								int nSubMutchIndex = tmpRegExp.m_nSubMutchIndex;
 					
-								string ss = source.m_sText;
-								MatchCollection mc = r.Matches(ss);
+								MatchCollection mc = r.Matches(source.m_sText);
 								for(int j=0; j<mc.Count; j++)
 								{
 									string sWeb = "";
@@ -79,10 +76,8 @@ namespace WTS
 											case 1:
 										{
 												string sSite;
-												string sHref;
 												int nPort;
 												sSite = uri.Host;
-												sHref = uri.AbsolutePath;
 												nPort = uri.Port;
 												sURL = sURL.Substring(0, sURL.IndexOf(sSite, StringComparison.OrdinalIgnoreCase)+sSite.Length) + ":" + nPort + sWeb;
 										}
@@ -132,9 +127,7 @@ namespace WTS
 
 										for(int e=0; e<arExceptFromLink.Count; e++)
 										{
-											object[] refExceptFromLink = (object[])arExceptFromLink[e];
-							
-											CLinksExcept tmpExceptFromLink = (CLinksExcept)refExceptFromLink[0];
+											CLinksExcept tmpExceptFromLink = (CLinksExcept)((object[])arExceptFromLink[e])[0];
 							
 											// Only rules whose source URL equals this page's URL
 											// apply. Once one rejects the link, later rules are
