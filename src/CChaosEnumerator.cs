@@ -134,7 +134,7 @@ namespace WTS
 
             while (pChaosEnumerator.m_pNext != null && pChaosEnumerator.m_p != p)
                 pChaosEnumerator = pChaosEnumerator.m_pNext;
-            bool bExists = (p == null || pChaosEnumerator.m_p != p) ? false : true;
+            bool bExists = p != null && pChaosEnumerator.m_p == p;
             Rock();
 
             return bExists;
