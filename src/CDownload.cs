@@ -26,9 +26,9 @@ namespace WTS
         {
             DateTime dt = DateTime.UtcNow;
             DateTime dt1 = new DateTime(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second, 0);
-            DateTime Start = new DateTime(1970, 1, 1, 0, 0, 0, 0);
+            DateTime dtEpoch = new DateTime(1970, 1, 1, 0, 0, 0, 0);
 
-            m_nStartTime = (long)(dt1 - Start).TotalMilliseconds / 1000;
+            m_nStartTime = (long)(dt1 - dtEpoch).TotalMilliseconds / 1000;
         }
 
         public void RunThread()
